@@ -302,7 +302,7 @@ public class Uimanager : MonoBehaviour
     /// </summary>
     private void Instance_OnRewardedVideoCallBack(AdsManager.VideoResults result, AdsManager.Rewrad reward, int amount)
     {
-        if (result == AdsManager.VideoResults.Compelete)
+        if (result == AdsManager.VideoResults.Completed)
         {
             if (reward == AdsManager.Rewrad.DoubleReward)
             {
