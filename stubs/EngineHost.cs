@@ -123,7 +123,6 @@ namespace UnityEngine
             HasQuit = false;
             Time.timeScale = 1;
             AudioListener.volume = 1;
-            RenderSettings.skybox = null;
             PlayerPrefs.DeleteAll();
             Advertisement.isInitialized = false;
             Advertisement.Result = ShowResult.Finished;

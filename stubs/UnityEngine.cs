@@ -1,8 +1,8 @@
 // Stand-in for the Unity engine (namespaces UnityEngine, UnityEngine.UI and UnityEngine.SceneManagement).
 // It holds only the members that the game's scripts and the host in example/ call, and EngineHost runs
 // them: objects, components, a transform hierarchy, frames, coroutines, scene loads and PlayerPrefs in
-// memory. There is no rendering, physics, audio output or scene file; a child does not follow its
-// parent's moves. It is not the engine.
+// memory. There is no rendering, physics, audio output or scene file; a transform's position and
+// rotation are its own, so a child does not follow its parent's moves. It is not the engine.
 using System;
 using System.Collections.Generic;
 
@@ -187,16 +187,18 @@ namespace UnityEngine
 
         public Vector3 localScale { get; set; } = new Vector3(1, 1, 1);
 
+        /// <summary>
+        /// The same value as rotation: no parent's rotation is applied here.
+        /// </summary>
         public Quaternion localRotation
         {
-            get { return parent == null ? rotation : Quaternion.Inverse(parent.rotation) * rotation; }
-            set { rotation = parent == null ? value : parent.rotation * value; }
+            get { return rotation; }
+            set { rotation = value; }
         }
 
         public Transform parent
         {
             get { return parentTransform; }
-            set { SetParent(value); }
         }
 
         public int childCount
@@ -278,20 +280,6 @@ namespace UnityEngine
         public static Quaternion identity
         {
             get { return new Quaternion(0, 0, 0, 1); }
-        }
-
-        public static Quaternion operator *(Quaternion a, Quaternion b)
-        {
-            return new Quaternion(
-                a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
-                a.w * b.y - a.x * b.z + a.y * b.w + a.z * b.x,
-                a.w * b.z + a.x * b.y - a.y * b.x + a.z * b.w,
-                a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
-        }
-
-        public static Quaternion Inverse(Quaternion q)
-        {
-            return new Quaternion(-q.x, -q.y, -q.z, q.w);
         }
 
         /// <summary>
