@@ -276,8 +276,8 @@ public class AdsManager : MonoBehaviour, Ads
         {
             interstitial = new InterstitialAd("ca-app-pub-3940256099942544/1033173712");
         }
-        // Closing the ad and failing to load both reload it, so a failed load is retried at once,
-        // every time it fails.
+        // Closing the ad and failing to load both request a new one, so a failed load is retried
+        // at once, every time it fails.
         interstitial.OnAdClosed += Interstitial_OnAdClosed;
         interstitial.OnAdFailedToLoad += Interstitial_OnAdClosed;
         interstitial.OnAdLoaded += Interstitial_OnAdLoaded;
@@ -295,7 +295,7 @@ public class AdsManager : MonoBehaviour, Ads
     {
         if (request != null)
         {
-            interstitial.LoadAd(request);
+            RequestInterstitial();
         }
     }
     void RequestRewardedVideo()
@@ -382,13 +382,15 @@ public class AdsManager : MonoBehaviour, Ads
             // shown.
             rewardBasedVideo.OnAdRewarded -= RewardBasedVideo_OnAdRewarded;
             rewardBasedVideo.OnAdRewarded += RewardBasedVideo_OnAdRewarded;
+            rewardBasedVideo.OnAdClosed -= RewardBasedVideo_OnAdClosed;
+            rewardBasedVideo.OnAdClosed += RewardBasedVideo_OnAdClosed;
             rewardBasedVideo.Show();
 
         }
     }
 
     /// <summary>
-    /// Runs only when the reward is granted. Closing early raises nothing, so this network never
+    /// Runs only when the reward is granted. Closing early reports nothing, so this network never
     /// reports Skip or Failed.
     /// </summary>
     private void RewardBasedVideo_OnAdRewarded(object sender, Reward e)
@@ -398,6 +400,11 @@ public class AdsManager : MonoBehaviour, Ads
         {
             OnRewardedVideoCallBack(videoresult, reward, rewardamount);
         }
+    }
+
+    private void RewardBasedVideo_OnAdClosed(object sender, EventArgs e)
+    {
+        RequestRewardedVideo();
     }
 
     #endregion

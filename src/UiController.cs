@@ -193,6 +193,7 @@ public class UiController : MonoBehaviour
         }
 
         SetSoundsValues();
+        AudioListener.volume = PlayerPrefs.GetInt("music");
     }
    
     /// <summary>
@@ -275,8 +276,9 @@ public class UiController : MonoBehaviour
         }
     if (AdsManager.Instance)
     {
-            // The handler removes itself after one result. Each tap adds one subscription, so
-            // repeated taps before a result can pay the reward more than once.
+            // The handler removes itself after one result. Removing before adding keeps one
+            // subscription, so repeated taps before a result pay the reward once.
+            AdsManager.Instance.OnRewardedVideoCallBack -= Instance_OnRewardedVideoCallBack;
             AdsManager.Instance.OnRewardedVideoCallBack += Instance_OnRewardedVideoCallBack;
             AdsManager.Instance.RewardedVideo(AdsManager.Rewrad.Cash, 1);
             }
@@ -527,6 +529,7 @@ public class UiController : MonoBehaviour
         {
             Buy.SetActive(false);
             Select.SetActive(true);
+            BikePrice.transform.parent.gameObject.SetActive(false);
         }
         Cash.text = PlayerPrefs.GetInt("Cash").ToString();
         MyCash.text = PlayerPrefs.GetInt("Cash").ToString();
@@ -633,6 +636,7 @@ public class UiController : MonoBehaviour
         {
             buy_.SetActive(false);
             select_.SetActive(true);
+            PlayerCash.transform.parent.gameObject.SetActive(false);
         }
         Cash.text = PlayerPrefs.GetInt("Cash").ToString();
         MyCash.text = PlayerPrefs.GetInt("Cash").ToString();
@@ -750,9 +754,7 @@ public class UiController : MonoBehaviour
         // being read before that.
         if (value == true && !asyncLoad.isDone)
         {
-            // Adds progress every frame rather than setting it. fillAmount clamps at 1, so the bar
-            // fills fast and the text tops out at 100 %.
-            LoadingBar.fillAmount += asyncLoad.progress;
+            LoadingBar.fillAmount = asyncLoad.progress;
             Loader.text = (LoadingBar.fillAmount * 100) + " %";
         }
 

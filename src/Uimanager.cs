@@ -291,6 +291,7 @@ public class Uimanager : MonoBehaviour
     {
         if (AdsManager.Instance)
         {
+            AdsManager.Instance.OnRewardedVideoCallBack -= Instance_OnRewardedVideoCallBack;
             AdsManager.Instance.OnRewardedVideoCallBack += Instance_OnRewardedVideoCallBack;
             AdsManager.Instance.RewardedVideo(AdsManager.Rewrad.DoubleReward, 1);
         }

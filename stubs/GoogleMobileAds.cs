@@ -1,5 +1,6 @@
 // Stand-in for the Google Mobile Ads SDK (GoogleMobileAds.Api). There is no ad network: a load succeeds
-// at once, a shown ad is printed and used up. An interstitial load fails only while a test sets
+// at once, a shown ad is printed and used up. An interstitial object is used once: after it has
+// shown, it loads nothing more. An interstitial load fails only while a test sets
 // InterstitialAd.LoadFails, and then reports it on the next frame, never at once.
 using System;
 using UnityEngine;
@@ -66,6 +67,7 @@ namespace GoogleMobileAds.Api
 
         readonly string adUnitId;
         bool loaded;
+        bool shown;
 
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<EventArgs> OnAdClosed;
@@ -78,6 +80,11 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
+            if (shown)
+            {
+                Debug.Log("Google interstitial was shown and loads nothing more");
+                return;
+            }
             Debug.Log("Google interstitial loads " + adUnitId);
             if (LoadFails)
             {
@@ -97,6 +104,7 @@ namespace GoogleMobileAds.Api
         {
             Debug.Log("Google interstitial shows " + adUnitId);
             loaded = false;
+            shown = true;
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
     }
@@ -113,6 +121,7 @@ namespace GoogleMobileAds.Api
         public static RewardBasedVideoAd Instance { get; internal set; } = new RewardBasedVideoAd();
 
         public event EventHandler<Reward> OnAdRewarded;
+        public event EventHandler<EventArgs> OnAdClosed;
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
@@ -131,6 +140,7 @@ namespace GoogleMobileAds.Api
             Debug.Log("Google rewarded video shows " + adUnitId);
             loaded = false;
             OnAdRewarded?.Invoke(this, new Reward());
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
     }
 }

@@ -1,4 +1,3 @@
-using GoogleMobileAds.Api;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -183,8 +182,8 @@ public class MenuTests : SceneTest
         Assert.Contains("Google banner hides", Log);
         Assert.Contains("Google interstitial shows", Log);
         Frames(2);
-        Assert.Equal(0.75f, ui.LoadingBar.fillAmount);
-        Assert.Equal("75 %", ui.Loader.text);
+        Assert.Equal(0.5f, ui.LoadingBar.fillAmount);
+        Assert.Equal("50 %", ui.Loader.text);
         Frames(2);
         Assert.Equal("GamePlay", SceneManager.GetActiveScene().name);
         Assert.NotNull(Object.FindObjectOfType<Uimanager>());
@@ -215,6 +214,11 @@ public class MenuTests : SceneTest
         ui.SettingClose();
         Assert.False(ui.SettingPanel.activeSelf);
         Assert.False(sound.ButtonSource.isPlaying);
+
+        ui.Music_Btn();
+        AudioListener.volume = 1;
+        Menu();
+        Assert.Equal(0, AudioListener.volume);
     }
 
     [Fact]
@@ -283,11 +287,12 @@ public class MenuTests : SceneTest
         Assert.Equal(100, PlayerPrefs.GetInt("Cash"));
         ClearLog();
         ui.WatchVideo();
-        Assert.DoesNotContain("shows", Log);
-        RewardBasedVideoAd.Instance.LoadAd(new AdRequest.Builder().Build(), "reloaded");
+        Assert.Contains("Google rewarded video shows", Log);
+        Assert.Equal(200, PlayerPrefs.GetInt("Cash"));
+        ClearLog();
         Object.FindObjectOfType<AdTEst>().Rewarded();
         Assert.Contains("Google rewarded video shows", Log);
-        Assert.Equal(100, PlayerPrefs.GetInt("Cash"));
+        Assert.Equal(200, PlayerPrefs.GetInt("Cash"));
     }
 
     [Fact]
