@@ -100,12 +100,9 @@ public class AdsManager : MonoBehaviour, Ads
     #region Unity Ads
     private void InitializingUnityAds()
     {
-        string _gameId = null;
-        _gameId = UnityAdsIds;
-
         // Only the last branch calls Initialize, so a missing game ID or an unsupported platform
         // leaves Unity Ads uninitialized and the guarded Unity calls below do nothing.
-        if (string.IsNullOrEmpty(_gameId))
+        if (string.IsNullOrEmpty(UnityAdsIds))
         {
             Debug.LogError("Failed to initialize Unity Ads. Game ID is null or empty.");
         }
@@ -120,14 +117,14 @@ public class AdsManager : MonoBehaviour, Ads
         else
         {
 
-            Debug.Log(string.Format("Initialize Unity Ads using Game ID {0} with Test Mode {1}.", _gameId, isTestModeOn ? "enabled" : "disabled"));
+            Debug.Log(string.Format("Initialize Unity Ads using Game ID {0} with Test Mode {1}.", UnityAdsIds, isTestModeOn ? "enabled" : "disabled"));
             if (isTestModeOn)
             {
-                Advertisement.Initialize(_gameId, isTestModeOn);
+                Advertisement.Initialize(UnityAdsIds, isTestModeOn);
             }
             else
             {
-                Advertisement.Initialize(_gameId);
+                Advertisement.Initialize(UnityAdsIds);
             }
 
         }
@@ -234,22 +231,20 @@ public class AdsManager : MonoBehaviour, Ads
     #region Admob Ads
     void InitializeAdmob()
     {
-        string appId = admobAppId;
         // The banner, interstitial and rewarded requests start right after Initialize, without
         // waiting for it to finish.
-        MobileAds.Initialize(appId);
+        MobileAds.Initialize(admobAppId);
         RequestBanner();
         RequestInterstitial();
         RequestRewardedVideo();
     }
     void RequestBanner()
     {
-        string adUnitId = admobBannerId;
         // Test mode replaces the configured ad unit IDs with fixed test IDs. The interstitial and
         // rewarded requests do the same.
         if (!isTestModeOn)
         {
-            bannerView = new BannerView(adUnitId, AdSize.SmartBanner, AdPosition.Bottom);
+            bannerView = new BannerView(admobBannerId, AdSize.SmartBanner, AdPosition.Bottom);
         }
         else
         {
@@ -267,10 +262,9 @@ public class AdsManager : MonoBehaviour, Ads
     }
     void RequestInterstitial()
     {
-        string adUnitId = admobInterstitialId;
         if (!isTestModeOn)
         {
-            interstitial = new InterstitialAd(adUnitId);
+            interstitial = new InterstitialAd(admobInterstitialId);
         }
         else
         {
@@ -300,14 +294,13 @@ public class AdsManager : MonoBehaviour, Ads
     }
     void RequestRewardedVideo()
     {
-        string adUnitId = admobRewardBasedVideoAdId;
         // Create an empty ad request.
         AdRequest request = new AdRequest.Builder().Build();
         // RewardBasedVideoAd is a shared singleton, so handlers attached to it are shared too.
         rewardBasedVideo = RewardBasedVideoAd.Instance;
         if (!isTestModeOn)
         {
-            rewardBasedVideo.LoadAd(request, adUnitId);
+            rewardBasedVideo.LoadAd(request, admobRewardBasedVideoAdId);
         }
         else
         {
