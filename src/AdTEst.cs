@@ -32,7 +32,7 @@ public class AdTEst : MonoBehaviour {
     public void UnityRewarded()
     {
         // Fixed reward type and amount for manual testing.
-        AdsManager.Instance.ShowUnityAds_RewardedVideo(AdsManager.Rewrad.Cash,1);
+        AdsManager.Instance.ShowUnityAds_RewardedVideo(AdsManager.RewardType.Cash,1);
     }
     public void Interstitial()
     {
@@ -40,7 +40,7 @@ public class AdTEst : MonoBehaviour {
     }
     public void Rewarded()
     {
-        AdsManager.Instance.ShowAdmobRewardedVideo(AdsManager.Rewrad.DoubleReward, 1);
+        AdsManager.Instance.ShowAdmobRewardedVideo(AdsManager.RewardType.DoubleReward, 1);
     }
     public void loading()
     {
@@ -80,7 +80,7 @@ public class AdTEst : MonoBehaviour {
     }
     public void Rewardedvideo()
     {
-        AdsManager.Instance.RewardedVideo(AdsManager.Rewrad.Gold, 2);
+        AdsManager.Instance.RewardedVideo(AdsManager.RewardType.Gold, 2);
     }
 
 }

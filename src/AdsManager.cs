@@ -12,9 +12,9 @@ public class AdsManager : MonoBehaviour, Ads
 {
     public static AdsManager Instance = null;
 
-    public delegate void OnRewardedVideo(VideoResults result, Rewrad reward, int amount);
+    public delegate void OnRewardedVideo(VideoResults result, RewardType reward, int amount);
     public event OnRewardedVideo OnRewardedVideoCallBack;
-    public enum Rewrad
+    public enum RewardType
     {
         Cash,
         Gold,
@@ -36,7 +36,7 @@ public class AdsManager : MonoBehaviour, Ads
     /// video before the callback overwrites them.
     /// </summary>
     private VideoResults videoresult;
-    private Rewrad reward;
+    private RewardType reward;
     private int rewardamount;
     private string UnityAds_zoneID = "rewardedVideo";
     /// <summary>
@@ -181,7 +181,7 @@ public class AdsManager : MonoBehaviour, Ads
 
         Advertisement.Show();
     }
-    public void ShowUnityAds_RewardedVideo(Rewrad rewardType, int valueOfReward)
+    public void ShowUnityAds_RewardedVideo(RewardType rewardType, int valueOfReward)
     {
         if (Advertisement.isInitialized == false)
         {
@@ -360,7 +360,7 @@ public class AdsManager : MonoBehaviour, Ads
 
         }
     }
-    public void ShowAdmobRewardedVideo(Rewrad rewardType, int rewardAmount)
+    public void ShowAdmobRewardedVideo(RewardType rewardType, int rewardAmount)
     {
         if (rewardBasedVideo == null)
         {
@@ -510,7 +510,7 @@ public class AdsManager : MonoBehaviour, Ads
     /// Unity Ads is tried first. If neither network has a video ready, nothing is shown and no
     /// callback is raised.
     /// </summary>
-    public void RewardedVideo(Rewrad rewardType, int rewardAmount)
+    public void RewardedVideo(RewardType rewardType, int rewardAmount)
     {
         if (Instance.hasUnityAds_RewardedVideo())
         {

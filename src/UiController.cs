@@ -280,7 +280,7 @@ public class UiController : MonoBehaviour
             // subscription, so repeated taps before a result pay the reward once.
             AdsManager.Instance.OnRewardedVideoCallBack -= Instance_OnRewardedVideoCallBack;
             AdsManager.Instance.OnRewardedVideoCallBack += Instance_OnRewardedVideoCallBack;
-            AdsManager.Instance.RewardedVideo(AdsManager.Rewrad.Cash, 1);
+            AdsManager.Instance.RewardedVideo(AdsManager.RewardType.Cash, 1);
             }
 
     }
@@ -288,11 +288,11 @@ public class UiController : MonoBehaviour
     /// <summary>
     /// The ad reward is a fixed 100 cash; the amount passed back is ignored.
     /// </summary>
-    private void Instance_OnRewardedVideoCallBack(AdsManager.VideoResults result, AdsManager.Rewrad reward, int amount)
+    private void Instance_OnRewardedVideoCallBack(AdsManager.VideoResults result, AdsManager.RewardType reward, int amount)
     {
         if (result == AdsManager.VideoResults.Completed)
         {
-            if (reward == AdsManager.Rewrad.Cash)
+            if (reward == AdsManager.RewardType.Cash)
             {
                 PlayerPrefs.SetInt("Cash", PlayerPrefs.GetInt("Cash") + 100);
             }

@@ -293,7 +293,7 @@ public class Uimanager : MonoBehaviour
         {
             AdsManager.Instance.OnRewardedVideoCallBack -= Instance_OnRewardedVideoCallBack;
             AdsManager.Instance.OnRewardedVideoCallBack += Instance_OnRewardedVideoCallBack;
-            AdsManager.Instance.RewardedVideo(AdsManager.Rewrad.DoubleReward, 1);
+            AdsManager.Instance.RewardedVideo(AdsManager.RewardType.DoubleReward, 1);
         }
     }
 
@@ -301,11 +301,11 @@ public class Uimanager : MonoBehaviour
     /// Double reward adds GameCash once more, matching what GameComp already paid, and hides the
     /// button so it can be claimed once.
     /// </summary>
-    private void Instance_OnRewardedVideoCallBack(AdsManager.VideoResults result, AdsManager.Rewrad reward, int amount)
+    private void Instance_OnRewardedVideoCallBack(AdsManager.VideoResults result, AdsManager.RewardType reward, int amount)
     {
         if (result == AdsManager.VideoResults.Completed)
         {
-            if (reward == AdsManager.Rewrad.DoubleReward)
+            if (reward == AdsManager.RewardType.DoubleReward)
             {
                 PlayerPrefs.SetInt("Cash", PlayerPrefs.GetInt("Cash")+GameCash);
                 rewardBtn.SetActive(false);

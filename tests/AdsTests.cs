@@ -113,11 +113,11 @@ public class AdsTests : SceneTest
         string results = "";
         AdsManager.Instance.OnRewardedVideoCallBack += (result, reward, amount) => results += result + " " + reward + " " + amount + ";";
 
-        AdsManager.Instance.RewardedVideo(AdsManager.Rewrad.Gold, 2);
+        AdsManager.Instance.RewardedVideo(AdsManager.RewardType.Gold, 2);
         Advertisement.Result = ShowResult.Skipped;
-        AdsManager.Instance.RewardedVideo(AdsManager.Rewrad.Cash, 1);
+        AdsManager.Instance.RewardedVideo(AdsManager.RewardType.Cash, 1);
         Advertisement.Result = ShowResult.Failed;
-        AdsManager.Instance.RewardedVideo(AdsManager.Rewrad.DoubleReward, 3);
+        AdsManager.Instance.RewardedVideo(AdsManager.RewardType.DoubleReward, 3);
 
         Assert.Equal("Completed Gold 2;Skip Cash 1;Failed DoubleReward 3;", results);
         Assert.Equal(3, Count(Log, "Unity Ads shows rewardedVideo"));
