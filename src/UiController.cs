@@ -718,14 +718,14 @@ public class UiController : MonoBehaviour
     private float time2reach = 3.5f;
 
        /// <summary>
-       /// tr grows about 1/3.5 per second, and each frame lerps from the current pose, so the
-       /// camera eases in and snaps to the target after about 3.5 s.
+       /// tr grows 1/time2reach per second, and each frame lerps from the current pose, so the
+       /// camera eases in and snaps to the target after time2reach seconds.
        /// </summary>
        void Update()
       {
            if (bikes_)
         {
-            tr += Time.deltaTime / 3.5f;
+            tr += Time.deltaTime / time2reach;
             Cam.position = Vector3.Lerp(Cam.position, Pos[n].position, tr);
             Cam.rotation = Quaternion.Lerp(Cam.rotation, Pos[n].rotation, tr);
             if (My_bikes[n].Speed.fillAmount<My_bikes[n].speedvalue)
@@ -742,7 +742,7 @@ public class UiController : MonoBehaviour
 
         if (Players_)
         {
-            tr += Time.deltaTime / 3.5f;
+            tr += Time.deltaTime / time2reach;
             Cam.position = Vector3.Lerp(Cam.position, PlayerPos[Player_n].position, tr);
             Cam.rotation = Quaternion.Lerp(Cam.rotation, PlayerPos[Player_n].rotation, tr);
         }
