@@ -696,12 +696,13 @@ public class UiController : MonoBehaviour
     AsyncOperation asyncLoad;
 
     /// <summary>
-    /// Scene "GamePlay" must be in the build settings. value starts the progress display in Update.
+    /// Scene "GamePlay" must be in the build settings. isLoading starts the progress display in
+    /// Update.
     /// </summary>
     public void Play_Game()
     {
         LoadingPanel.SetActive(true);
-        value = true;
+        isLoading = true;
         if (soundController != null)
         {
             soundController.ButtonSoundPlay();
@@ -714,7 +715,7 @@ public class UiController : MonoBehaviour
         }
         asyncLoad = SceneManager.LoadSceneAsync("GamePlay");
     }
-    bool value = false;
+    bool isLoading = false;
     private float time2reach = 3.5f;
 
        /// <summary>
@@ -750,9 +751,9 @@ public class UiController : MonoBehaviour
         Cash.text = PlayerPrefs.GetInt("Cash").ToString();
         MyCash.text = PlayerPrefs.GetInt("Cash").ToString();
 
-        // asyncLoad is only assigned once value is true, and the && short-circuit keeps it from
-        // being read before that.
-        if (value == true && !asyncLoad.isDone)
+        // asyncLoad is only assigned once isLoading is true, and the && short-circuit keeps it
+        // from being read before that.
+        if (isLoading == true && !asyncLoad.isDone)
         {
             LoadingBar.fillAmount = asyncLoad.progress;
             Loader.text = (LoadingBar.fillAmount * 100) + " %";
